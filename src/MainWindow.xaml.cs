@@ -42,6 +42,8 @@ public partial class MainWindow : Window
 
     private void Pintar()
     {
+        // El panel de la cuenta deja de escuchar el idioma al cerrarse: con otro idioma se arma de nuevo.
+        _cuenta = null;
         Title = TituloText.Text = Textos.T("titulo");
         MinimizarBtn.ToolTip = Textos.T("minimizar");
         CerrarBtn.ToolTip = Textos.T("cerrar");
