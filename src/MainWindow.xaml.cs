@@ -159,7 +159,8 @@ public partial class MainWindow : Window
     {
         Estado(Textos.T("launcher_nuevo"));
         string nuevo = await _updater.DownloadLauncherAsync(m, CancellationToken.None);
-        string exe = Environment.ProcessPath ?? Path.Combine(_cfg.GameRoot, "VallaTo.exe");
+        // La descarga queda al lado del exe que corre, como <exe>.new.
+        string exe = Path.ChangeExtension(nuevo, null);
         File.Move(exe, exe + ".old", overwrite: true);
         File.Move(nuevo, exe);
         Log.Info($"launcher: actualizado a {m.Launcher!.Version}, reiniciando");
