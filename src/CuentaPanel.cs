@@ -175,6 +175,7 @@ public sealed class CuentaPanel : Border
             _email.Text = "";
             _email2.Text = "";
             Estado("");
+            Armar(); // vuelve el botón de crear y cerrar pasa a cancelar
         }
 
         Dispatcher.BeginInvoke(() => _nombre.Focus(), System.Windows.Threading.DispatcherPriority.Input);

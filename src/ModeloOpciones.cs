@@ -566,6 +566,9 @@ public sealed class ModeloOpciones
 
     public void UsarRecomendado()
     {
+        // Como en Fabrica: la casilla se saca antes, así calidad y los grupos vuelven a estar habilitados.
+        if (this["fps_minimo"].Indice == 1) Elegir("fps_minimo", 0);
+
         Elegir("calidad", Rec.Nivel);
         // Only a DirectX 11 recommendation forces index 2. Anything else stays automatic.
         Elegir("directx", Rec.DirectX == 2 ? 2 : 0);

@@ -312,6 +312,9 @@ namespace VallaTo
                 if (c != null)
                 {
                     s.Salida = c;
+                    // Con la salida leida, la manija ya no hace falta.
+                    s.Manija?.Dispose();
+                    s.Manija = null;
                     Log.Info($"vigilancia: se cerro {s.Nombre}.exe pid {s.Pid} a los {Segundos:0} s, codigo de salida {c} (0x{(uint)c.Value:X})");
                 }
             }

@@ -90,8 +90,13 @@ public class OpcionesTests
         using var c = Juego();
         var integrada = new Equipo { Placa = "Intel(R) UHD Graphics 620", VendorId = 0x8086, DeviceId = 0x5917, RamMB = 16384 };
         var m = new ModeloOpciones(c.Ruta, integrada);
+        // Con el mínimo de fps marcado, lo recomendado lo saca primero: si no, los grupos quedarían trabados.
+        m.Elegir("fps_minimo", 1);
         m.UsarRecomendado();
+        Assert.Equal(0, m["fps_minimo"].Indice);
+        Assert.True(m["calidad"].Habil());
         m.Guardar();
+        Assert.DoesNotContain("IsKeepMinFrameRate=True", c.Leer(Renravo));
         var renravo = c.Leer(Renravo);
         Assert.Contains("DirectX=dx11", renravo);
         Assert.Contains("EscalaResolucion=70", renravo);
