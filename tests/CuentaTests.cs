@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using Stubs;
 using Xunit;
 
@@ -20,11 +18,7 @@ public class CuentaTests
     [Fact]
     public async Task SinNadieEscuchandoEsSinConexion()
     {
-        var libre = new TcpListener(IPAddress.Loopback, 0);
-        libre.Start();
-        int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-        libre.Stop();
-        Assert.Equal((100, 0), await Crear(puerto, "Pepe2024", "h", "pepe@ejemplo.com"));
+        Assert.Equal((100, 0), await Crear(ServidorParches.PuertoLibre(), "Pepe2024", "h", "pepe@ejemplo.com"));
     }
 
     [Fact]

@@ -17,13 +17,20 @@ public sealed class ServidorParches : IDisposable
 
     public ServidorParches()
     {
-        var libre = new TcpListener(IPAddress.Loopback, 0);
-        libre.Start();
-        Url = $"http://127.0.0.1:{((IPEndPoint)libre.LocalEndpoint).Port}/";
-        libre.Stop();
+        Url = $"http://127.0.0.1:{PuertoLibre()}/";
         _http.Prefixes.Add(Url);
         _http.Start();
         _ = Task.Run(AtenderAsync);
+    }
+
+    /// <summary>Un puerto de 127.0.0.1 donde ahora no escucha nadie.</summary>
+    public static int PuertoLibre()
+    {
+        var libre = new TcpListener(IPAddress.Loopback, 0);
+        libre.Start();
+        int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
+        libre.Stop();
+        return puerto;
     }
 
     /// <summary>Las rutas pedidas (sin la consulta), en orden.</summary>
