@@ -700,12 +700,12 @@ public sealed class ConfigPanel : Border
         {
             // El porqué concreto, y el aviso de memoria cuando la RAM es poca.
             var motivo = Textos.T(_m.Rec.ClaveMotivo);
-            // This is GB despite the name. 8192 MB gives 8, below 12, so the low-memory note is
+            // In GB. 8192 MB gives 8, below 12, so the low-memory note is
             // added for every option. 16384 MB gives 16, which gets the medium note only on
             // "calidad". 0 means unknown and adds nothing.
-            var mb = _equipo.RamMB / 1024.0;
-            if (mb > 0 && mb < 12) motivo += " " + Textos.T("rec_ram", Math.Round(mb), Textos.T("rec_ram_poca"));
-            else if (mb > 0 && mb < 24 && id == "calidad") motivo += " " + Textos.T("rec_ram", Math.Round(mb), Textos.T("rec_ram_media"));
+            var gb = _equipo.RamMB / 1024.0;
+            if (gb > 0 && gb < 12) motivo += " " + Textos.T("rec_ram", Math.Round(gb), Textos.T("rec_ram_poca"));
+            else if (gb > 0 && gb < 24 && id == "calidad") motivo += " " + Textos.T("rec_ram", Math.Round(gb), Textos.T("rec_ram_media"));
             // The "measured" tag is possible only for "calidad" and "directx". Every other option
             // is labeled estimated even when Rec.Medido is true.
             campo("w_rec", $"{aparte}  {Textos.T(_m.Rec.Medido && (id == "calidad" || id == "directx") ? "rec_medido" : "rec_estimado")}\n{motivo}", Oro);

@@ -446,8 +446,8 @@ public sealed class CuentaPanel : Border
                     break;
                 default:
                     // Los resultados que tienen su propio mensaje; el resto sale como error con su número.
-                    bool heVisto = r is 1 or 2 or 4 or 5 or 6 or 10 or 12 or 100 or 101;
-                    Estado(heVisto ? Registro.Clave(r) : "reg_error", true, heVisto ? [] : [r]);
+                    bool conMensaje = r is 1 or 2 or 4 or 5 or 6 or 10 or 12 or 100 or 101;
+                    Estado(conMensaje ? Registro.Clave(r) : "reg_error", true, conMensaje ? [] : [r]);
                     break;
             }
         }

@@ -363,7 +363,7 @@ public sealed class ModeloOpciones
             // Defaults come from the post-processing level at load. Level 0 turns blur off, levels
             // 2 and up give intensity 1, and otherwise it is 0.5.
             var desenf = _sg["sg.PostProcessQuality"] != 0;
-            var escalaD = _sg["sg.PostProcessQuality"] >= 2 ? 1f : 0.5f;
+            var intensidad = _sg["sg.PostProcessQuality"] >= 2 ? 1f : 0.5f;
             Agregar(new Opcion
             {
                 Id = "desenfoque", Pestana = "video", Grupo = "g_mas", Etiquetas = SiNo,
@@ -375,7 +375,7 @@ public sealed class ModeloOpciones
             {
                 Id = "desenfoque_int", Pestana = "video", Grupo = "g_mas",
                 Etiquetas = () => OpDesenf.Select(Pct).ToList(),
-                Indice = Cerca(OpDesenf, a.LeerReal("L2Interfaz", "DesenfoqueIntensidad", escalaD)),
+                Indice = Cerca(OpDesenf, a.LeerReal("L2Interfaz", "DesenfoqueIntensidad", intensidad)),
                 Habil = () => this["desenfoque"].Indice == 1,
                 Escribir = EscribirDesenfoque,
             });
@@ -461,10 +461,10 @@ public sealed class ModeloOpciones
         // la base para saber que se movio
         foreach (var o in Lista) o.Original = o.Indice;
         var idioma = a.Leer("L2Interfaz", "Language")?.ToLowerInvariant();
-        var pt = this["idioma"];
+        var opIdioma = this["idioma"];
         // This list must stay in the same order as codigos in the idioma option.
-        pt.Original = Math.Max(0, Array.IndexOf(new[] { "es", "en", "pt" }, idioma ?? "en"));
-        pt.Tocada = idioma == null && pt.Indice != pt.Original;
+        opIdioma.Original = Math.Max(0, Array.IndexOf(new[] { "es", "en", "pt" }, idioma ?? "en"));
+        opIdioma.Tocada = idioma == null && opIdioma.Indice != opIdioma.Original;
     }
 
     private static int LeerEntero(string? v, int def) =>

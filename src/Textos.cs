@@ -41,18 +41,18 @@ public static class Textos
     }
 
     /// <summary>Cambia de idioma y avisa, para volver a pintar.</summary>
-    public static void PonerIdioma(string l)
+    public static void PonerIdioma(string codigo)
     {
-        // The code is lowercased first so that "PT" or "Es" are taken the same as "pt" or "es". l
+        // The code is lowercased first so that "PT" or "Es" are taken the same as "pt" or "es". It
         // must not be null, because ToLowerInvariant is called on it.
-        l = l.ToLowerInvariant();
+        codigo = codigo.ToLowerInvariant();
         // An unknown code is ignored, and the current language stays as it is. Picking the
         // language already in use also returns early, so no screen is repainted for a change that
         // did not happen.
-        if (l is not ("es" or "en" or "pt") || l == Idioma) return;
+        if (codigo is not ("es" or "en" or "pt") || codigo == Idioma) return;
         // The new value is stored before the event fires. Handlers read Idioma, not an argument,
         // so the order matters.
-        Idioma = l;
+        Idioma = codigo;
         // Idioma is already set before the handlers run, so any handler that calls T gets the new
         // language. Handlers run in order on the calling thread before PonerIdioma returns. If one
         // throws, the exception reaches the caller, the handlers after it do not run, and Idioma

@@ -71,9 +71,9 @@ namespace VallaTo
             {
                 List<string> partes = new List<string>();
                 if (SalidaJuego is int j)
-                    partes.Add(Textos.T("ce_det_salida", vi(j)));
+                    partes.Add(Textos.T("ce_det_salida", SalidaEnTexto(j)));
                 if (SalidaEac is int e)
-                    partes.Add(Textos.T("ce_det_eac", vi(e)));
+                    partes.Add(Textos.T("ce_det_eac", SalidaEnTexto(e)));
                 partes.Add(Textos.T("ce_det_segundos", Segundos.ToString("0", System.Globalization.CultureInfo.InvariantCulture)));
                 partes.Add(Textos.T(VentanaVista ? "ce_det_ventana_si" : "ce_det_ventana_no"));
                 if (Crash != null)
@@ -85,7 +85,7 @@ namespace VallaTo
             /// unsigned value. Example: 5 gives "5", 1000 gives "0x000003E8", -1 gives
             /// "0xFFFFFFFF".
             /// </summary>
-            internal static string vi(int c) =>
+            internal static string SalidaEnTexto(int c) =>
                 c is >= 0 and < 1000 ? c.ToString(System.Globalization.CultureInfo.InvariantCulture)
                                      : "0x" + ((uint)c).ToString("X8");
         }
