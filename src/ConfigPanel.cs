@@ -183,8 +183,7 @@ public sealed class ConfigPanel : Border
             };
             // The current tab has white text at full opacity. The rest are faded to 0.62.
             if (id == _pestana) b.Foreground = Brushes.White;
-            var pestana = id;
-            b.Click += (_, _) => IrA(pestana);
+            b.Click += (_, _) => IrA(id);
             tabs.Children.Add(b);
         }
         var nota = new TextBlock
@@ -512,7 +511,6 @@ public sealed class ConfigPanel : Border
         // muestra su explicación al lado.
         foreach (var id in new[] { "dx12", "dx11" })
         {
-            var sel = id;
             var card = new Border
             {
                 BorderBrush = OroOscuro, BorderThickness = new Thickness(1),
@@ -526,7 +524,7 @@ public sealed class ConfigPanel : Border
             st.Children.Add(new TextBlock { Text = Wiki.Que(id), Foreground = Claro, FontSize = 13, FontFamily = Cuerpo, TextWrapping = TextWrapping.Wrap });
             st.Children.Add(new TextBlock { Text = Textos.T("w_anda") + ": " + Wiki.Anda(id), Foreground = Verde, FontSize = 13, FontFamily = Cuerpo, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 2, 0, 0) });
             card.Child = st;
-            card.MouseLeftButtonDown += (_, e) => { _sel = sel; Armar(); e.Handled = true; };
+            card.MouseLeftButtonDown += (_, e) => { _sel = id; Armar(); e.Handled = true; };
             panel.Children.Add(card);
         }
 
@@ -640,7 +638,6 @@ public sealed class ConfigPanel : Border
             // none remain.
             foreach (var id in ids.Where(Wiki.Tiene))
             {
-                var sel = id;
                 var term = new Border
                 {
                     Width = 236,
@@ -653,9 +650,9 @@ public sealed class ConfigPanel : Border
                     Text = "• " + Wiki.Titulo(id), Foreground = id == _sel ? Brushes.White : Claro,
                     FontFamily = Cuerpo, FontSize = 13.5, TextTrimming = TextTrimming.CharacterEllipsis,
                 };
-                term.MouseLeftButtonDown += (_, e) => { _sel = sel; Armar(); e.Handled = true; };
-                term.MouseEnter += (_, _) => { if (sel != _sel) term.Background = FilaHover; };
-                term.MouseLeave += (_, _) => { if (sel != _sel) term.Background = Brushes.Transparent; };
+                term.MouseLeftButtonDown += (_, e) => { _sel = id; Armar(); e.Handled = true; };
+                term.MouseEnter += (_, _) => { if (id != _sel) term.Background = FilaHover; };
+                term.MouseLeave += (_, _) => { if (id != _sel) term.Background = Brushes.Transparent; };
                 fila.Children.Add(term);
             }
             panel.Children.Add(fila);

@@ -267,8 +267,6 @@ public sealed class ModeloOpciones
         // their group.
         foreach (var i in new[] { 0, 4, 2, 7, 3, 9, 1, 5, 6, 8 })
         {
-            var gg = i;
-
             if (SgDeGrupo[i] == "sg.ShadowQuality")
                 Agregar(Gris("resplandor", "g_detalle"));
 
@@ -276,10 +274,10 @@ public sealed class ModeloOpciones
             {
                 Id = IdDeGrupo[i], Pestana = "video", Grupo = gruposOpcion[i],
                 Etiquetas = Niveles, Indice = _sg[SgDeGrupo[i]],
-                Habil = () => !MinFrameMarcado && gg != GrupoVegetacion,
+                Habil = () => !MinFrameMarcado && i != GrupoVegetacion,
                 AlCambiar = v =>
                 {
-                    _sg[SgDeGrupo[gg]] = v;
+                    _sg[SgDeGrupo[i]] = v;
                     RefrescarCalidad();
                 },
             });
@@ -381,8 +379,8 @@ public sealed class ModeloOpciones
             });
         }
 
-        var efectos = a.LeerReal("L2Interfaz", "SoundVolume", 1f);
-        AgregarVolumen("vol_efectos", "SoundVolume", efectos, 1f, "g_volumen");
+        AgregarVolumen("vol_efectos", "SoundVolume",
+            a.LeerReal("L2Interfaz", "SoundVolume", 1f), 1f, "g_volumen");
         Agregar(new Opcion
         {
             Id = "silenciar", Pestana = "audio", Grupo = "g_volumen", Etiquetas = SiNo,
@@ -399,10 +397,8 @@ public sealed class ModeloOpciones
 
         foreach (var clave in AudioAvanzado)
         {
-            var idC = clave;
             // Missing keys default to 1. These rows ignore the mute option.
-            var crudoV = a.LeerReal("L2Interfaz", clave, 1f);
-            var v = Math.Clamp(crudoV, 0f, 1f);
+            var v = Math.Clamp(a.LeerReal("L2Interfaz", clave, 1f), 0f, 1f);
             var id = "av_" + clave;
 
             Agregar(new Opcion
@@ -410,7 +406,7 @@ public sealed class ModeloOpciones
                 Id = id, Pestana = "audio", Grupo = "g_avanzado",
                 Etiquetas = () => OpAvanzado.Select(Pct).ToList(), Indice = Cerca(OpAvanzado, v),
                 TextoFijo = () => Igual(OpAvanzado[Cerca(OpAvanzado, v)], v) ? null : Pct(v),
-                Escribir = ar => ar.PonerReal("L2Interfaz", idC, OpAvanzado[this[id].Indice]),
+                Escribir = ar => ar.PonerReal("L2Interfaz", clave, OpAvanzado[this[id].Indice]),
             });
         }
 
@@ -428,9 +424,6 @@ public sealed class ModeloOpciones
 
             foreach (var (id, clave, pred) in CasillasJuego)
             {
-                var i2 = id;
-                // Copies taken for the Escribir lambda, which runs at save time.
-                var c2 = clave;
                 Agregar(new Opcion
                 {
                     Id = id, Pestana = "juego",
@@ -439,7 +432,7 @@ public sealed class ModeloOpciones
                     Habil = id is "nombre_clan" or "nombre_party" or "nombre_general"
                         ? () => this["nombre_otros"].Indice == 1
                         : () => true,
-                    Escribir = ar => ar.PonerVentana(c2, this[i2].Indice == 1),
+                    Escribir = ar => ar.PonerVentana(clave, this[id].Indice == 1),
                 });
             }
 
