@@ -311,8 +311,8 @@ public sealed class ConfigPanel : Border
             Foreground = Tenue, FontFamily = Cuerpo, FontSize = 12.5,
         });
         // El DirectX recomendado: 11 si la recomendación lo fija; si no, el automático según el equipo.
-        var dx = rec.DirectX == 2 ? "DirectX 11"
-            : Textos.T("dx_auto", DirectXRegla.Automatico(_equipo, _m.Archivos) == 2 ? "11" : "12");
+        var dx = rec.DirectX == DirectXRegla.DX11 ? "DirectX 11"
+            : Textos.T("dx_auto", DirectXRegla.Automatico(_equipo, _m.Archivos) == DirectXRegla.DX11 ? "11" : "12");
         // Internal scale is mentioned only when above 0. 3D grass is mentioned only when the
         // recommendation turns it off.
         var cola = rec.EscalaInterna > 0 ? $" · {Wiki.Titulo("resol_interna")} {rec.EscalaInterna} %" : "";

@@ -439,7 +439,7 @@ public sealed class ModeloOpciones
             Agregar(new Opcion
             {
                 Id = "directx", Pestana = "directx", Grupo = "g_directx",
-                Etiquetas = () => [Textos.T("dx_auto", DirectXRegla.Automatico(Equipo, Archivos) == 2 ? "11" : "12"), "DirectX 12", "DirectX 11"],
+                Etiquetas = () => [Textos.T("dx_auto", DirectXRegla.Automatico(Equipo, Archivos) == DirectXRegla.DX11 ? "11" : "12"), "DirectX 12", "DirectX 11"],
                 Indice = DirectXRegla.Elegido(a),
                 Escribir = ar => DirectXRegla.Poner(ar, Equipo, this["directx"].Indice),
             });
@@ -563,8 +563,8 @@ public sealed class ModeloOpciones
         if (this["fps_minimo"].Indice == 1) Elegir("fps_minimo", 0);
 
         Elegir("calidad", Rec.Nivel);
-        // Only a DirectX 11 recommendation forces index 2. Anything else stays automatic.
-        Elegir("directx", Rec.DirectX == 2 ? 2 : 0);
+        // Only a DirectX 11 recommendation forces DirectX 11. Anything else stays automatic.
+        Elegir("directx", Rec.DirectX == DirectXRegla.DX11 ? DirectXRegla.DX11 : DirectXRegla.Auto);
 
         var esc = Array.IndexOf(OpEscala, Rec.EscalaInterna);
         // A recommended scale not in OpEscala falls back to automatic.
@@ -714,7 +714,7 @@ public sealed class ModeloOpciones
 
         return id switch
         {
-            "directx" => Rec.DirectX == 2 ? "DirectX 11" : Textos.T("dx_auto", DirectXRegla.Automatico(Equipo, Archivos) == 2 ? "11" : "12"),
+            "directx" => Rec.DirectX == DirectXRegla.DX11 ? "DirectX 11" : Textos.T("dx_auto", DirectXRegla.Automatico(Equipo, Archivos) == DirectXRegla.DX11 ? "11" : "12"),
             "resol_interna" => Rec.EscalaInterna > 0 ? Rec.EscalaInterna + " %" : Textos.T("automatica"),
             "pasto3d" => Rec.Pasto3D ? Textos.T("si") : Textos.T("no"),
             "densidad_pasto" => Rec.Nivel > 0 ? "100 %" : "50 %",
