@@ -38,19 +38,12 @@ public static class DirectXRegla
         if (device >= 0x6600 && device <= 0x6FFF) return true;
         if (device == 0x7300) return true;
         if (device >= 0x9800 && device <= 0x98FF) return true;
-        switch (device)
-        {
-            // APU con gráficos Vega.
-            case 0x15D8:
-            case 0x15DD:
-            case 0x15E7:
-            case 0x1636:
-            case 0x1638:
-            case 0x164C:
-                return true;
-        }
-        return false;
+        return ApuVega(device);
     }
+
+    /// <summary>APU con gráficos Vega (device IDs de AMD).</summary>
+    public static bool ApuVega(uint device) =>
+        device is 0x15D8 or 0x15DD or 0x15E7 or 0x1636 or 0x1638 or 0x164C;
 
     /// <summary>
     /// Qué pide hoy el archivo (el valor crudo de la casilla): 0 = Automática,

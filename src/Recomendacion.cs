@@ -70,8 +70,7 @@ public sealed class Recomendacion
                     : Serie.NvVieja;
             case 0x1002:
                 if (DirectXRegla.AmdAnteriorARdna(vendor, e.DeviceId))
-                    return e.DeviceId is 0x15D8 or 0x15DD or 0x15E7 or 0x1636 or 0x1638 or 0x164C
-                        ? Serie.AmdIntegrada : Serie.AmdPolaris;
+                    return DirectXRegla.ApuVega(e.DeviceId) ? Serie.AmdIntegrada : Serie.AmdPolaris;
                 return n.Contains("RADEON(TM) GRAPHICS") || n.Contains("680M") || n.Contains("780M")
                     ? Serie.AmdIntegrada : Serie.AmdRdna;
             case 0x8086:
