@@ -96,8 +96,8 @@ public class OpcionesTests
         Assert.Equal(0, m["fps_minimo"].Indice);
         Assert.True(m["calidad"].Habil());
         m.Guardar();
-        Assert.DoesNotContain("IsKeepMinFrameRate=True", c.Leer(Renravo));
         var renravo = c.Leer(Renravo);
+        Assert.DoesNotContain("IsKeepMinFrameRate=True", renravo);
         Assert.Contains("DirectX=dx11", renravo);
         Assert.Contains("EscalaResolucion=70", renravo);
         Assert.Contains("ResolucionEscala=0.85", renravo);
